@@ -20,7 +20,7 @@ namespace SelsaRo.AIF.MOM.MOMServersManagement.Proxy
             {
                 case CommunicationType.Remoting:
                     string sUrl = "http://" + sServer + sRemottingEndPoint;
-                    return new Remotting.MOMServersManagement(sUrl);
+                    return Opened(new Remotting.MOMServersManagement(sUrl));
                 case CommunicationType.SOAP:
                     string sUrl1 = "http://" + sServer + sSOAPEndPoint;
                     return null;
@@ -28,10 +28,17 @@ namespace SelsaRo.AIF.MOM.MOMServersManagement.Proxy
                     // Runs the service in this process. It reuses the remoting wrapper's Open,
                     // Close and session handling, and only swaps where the service object comes
                     // from.
-                    return new MOMSrvMgrLocalHelper();
+                    return Opened(new MOMSrvMgrLocalHelper());
                 default:
                     throw new Exception("CommunicationType error!");
             }
+        }
+
+        /// <summary>Logs the wrapper in, so that callers get a proxy ready for use.</summary>
+        private static IMOMServersManagementForClient Opened(Remotting.MOMServersManagement oMOMSM)
+        {
+            oMOMSM.Open();
+            return oMOMSM;
         }
     }
     /// <summary>
