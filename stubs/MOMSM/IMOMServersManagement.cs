@@ -1,8 +1,7 @@
-// Stand-in: the service contract as the proxy calls it.
+// Stand-in: the service contract, as the proxy calls it.
 using System.Data;
 namespace SelsaRo.AIF.MOM.MOMServersManagement
 {
-    /// <summary>MOM服务器管理服务接口，每个操作以 Login 得到的 sSessionID 结尾</summary>
     public interface IMOMServersManagement
     {
         string Login();

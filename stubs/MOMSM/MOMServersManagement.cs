@@ -1,34 +1,33 @@
-// Stand-in for the MOM servers management service, which is not in this repository: sessions and
-// one in-memory DataSet that every instance in the process shares.
+// Stand-in for the MOM servers management service: sessions and one in-memory DataSet per process.
 using System;
 using System.Collections;
 using System.Data;
 using System.IO;
+using System.Runtime.CompilerServices;
+using System.Web.Services;
 
 namespace SelsaRo.AIF.MOM.MOMServersManagement
 {
     public class MOMServersManagement : MarshalByRefObject, IMOMServersManagement
     {
-        private static DataSet __oStore = new DataSet("MOMSM");
+        private static DataSet __oStore = new DataSet();
         private static Hashtable __oSessions = Hashtable.Synchronized(new Hashtable());
 
         static MOMServersManagement()
         {
-            AddTable("MOMSrv", "MOMEntityID", "MOMName", "PubKey", "ExtendInfos", "Description");
+            DataTable oMOM = AddTable("MOMSrv", "MOMEntityID", "MOMName", "PubKey", "ExtendInfos", "Description");
             DataTable oClustering = AddTable("ClusteringSrv", "ServerID", "ServerName", "Address", "PrimarySrv", "ExtendInfos", "Description", "MOMEntityID");
             oClustering.Columns["PrimarySrv"].DataType = typeof(bool);
             oClustering.Columns["MOMEntityID"].DataType = typeof(int);
-            // Rejects clustering servers of a missing MOM entity and deletes them with it.
-            __oStore.Relations.Add(__oStore.Tables[0].Columns[0], oClustering.Columns["MOMEntityID"]);
+            // Refuses clustering servers of a missing MOM entity and deletes them with it.
+            __oStore.Relations.Add(oMOM.Columns[0], oClustering.Columns["MOMEntityID"]);
         }
 
-        /// <summary>Adds a table whose first column is an int key that the store numbers.</summary>
         private static DataTable AddTable(string sTable, string sKey, params string[] aColumns)
         {
             DataTable oTable = __oStore.Tables.Add(sTable);
             DataColumn oKey = oTable.Columns.Add(sKey, typeof(int));
             oKey.AutoIncrement = true;
-            oKey.AutoIncrementSeed = 1;
             oTable.PrimaryKey = new DataColumn[] { oKey };
             foreach (string sColumn in aColumns)
             {
@@ -37,15 +36,12 @@ namespace SelsaRo.AIF.MOM.MOMServersManagement
             return oTable;
         }
 
-        /// <summary>
-        /// Runs fnWork for a known session and keeps its changes; on failure undoes them, records the
-        /// message under sKey for that session and returns oFail.
-        /// </summary>
-        private static T Run<T>(string sSessionID, string sKey, T oFail, Func<T> fnWork)
+        /// <summary>Runs fnWork for a known session; on failure undoes it and records the error.</summary>
+        private static T Run<T>(string sSessionID, T oFail, Func<T> fnWork, [CallerMemberName] string sKey = null)
         {
             lock (__oStore)
             {
-                Hashtable oErrors = sSessionID == null ? null : (Hashtable)__oSessions[sSessionID];
+                Hashtable oErrors = (Hashtable)__oSessions[sSessionID ?? ""];
                 if (oErrors == null)
                 {
                     return oFail;
@@ -65,10 +61,16 @@ namespace SelsaRo.AIF.MOM.MOMServersManagement
             }
         }
 
-        /// <summary>Replaces the fields of the row with key oID, or deletes it when aValues is null.</summary>
-        private static bool Set(string sTable, object oID, object[] aValues)
+        /// <summary>Adds (oID null), replaces or (aValues null) deletes a row.</summary>
+        private static object Set(string sTable, object oID, params object[] aValues)
         {
-            DataRow oRow = __oStore.Tables[sTable].Rows.Find(oID);
+            DataRowCollection oRows = __oStore.Tables[sTable].Rows;
+            if (oID == null)
+            {
+                aValues[0] = null;
+                return oRows.Add(aValues)[0];
+            }
+            DataRow oRow = oRows.Find(oID);
             if (oRow == null)
             {
                 throw new Exception(sTable + " " + oID + " does not exist");
@@ -86,16 +88,13 @@ namespace SelsaRo.AIF.MOM.MOMServersManagement
 
         private static DataSet Select(string sTable, string sFilter)
         {
-            DataSet oResult = new DataSet(__oStore.DataSetName);
-            DataTable oTable = __oStore.Tables[sTable].Clone();
-            foreach (DataRow oRow in __oStore.Tables[sTable].Select(sFilter))
-            {
-                oTable.ImportRow(oRow);
-            }
-            oResult.Tables.Add(oTable);
+            DataSet oResult = new DataSet();
+            oResult.Merge(__oStore.Tables[sTable].Clone());
+            oResult.Merge(__oStore.Tables[sTable].Select(sFilter));
             return oResult;
         }
 
+        [WebMethod]
         public string Login()
         {
             string sSessionID = Guid.NewGuid().ToString();
@@ -103,63 +102,71 @@ namespace SelsaRo.AIF.MOM.MOMServersManagement
             return sSessionID;
         }
 
+        [WebMethod]
         public void Logout(string sSessionID)
         {
             __oSessions.Remove(sSessionID);
         }
 
+        [WebMethod]
         public string GetError(string sSessionID, string sKey)
         {
-            return Run(sSessionID, "GetError", null, () => (string)((Hashtable)__oSessions[sSessionID])[sKey]);
+            return Run(sSessionID, null, () => (string)((Hashtable)__oSessions[sSessionID])[sKey]);
         }
 
+        [WebMethod]
         public int AppendMOMSrv(string sMOMName, string sPubKey, string sExtendInfos, string sDescription, string sSessionID)
         {
-            return Run(sSessionID, "AppendMOMSrv", -1, () => (int)__oStore.Tables["MOMSrv"].Rows.Add(null, sMOMName, sPubKey, sExtendInfos, sDescription)[0]);
+            return Run(sSessionID, -1, () => (int)Set("MOMSrv", null, null, sMOMName, sPubKey, sExtendInfos, sDescription));
         }
 
+        [WebMethod]
         public bool ModifyMOMSrv(int iMOMEntityID, string sMOMName, string sNewPubKey, string sExtendInfos, string sDes, string sSessionID)
         {
-            return Run(sSessionID, "ModifyMOMSrv", false, () => Set("MOMSrv", iMOMEntityID, new object[] { null, sMOMName, sNewPubKey, sExtendInfos, sDes }));
+            return Run(sSessionID, false, () => (bool)Set("MOMSrv", iMOMEntityID, null, sMOMName, sNewPubKey, sExtendInfos, sDes));
         }
 
+        [WebMethod]
         public bool DeleteMOMSrv(int iMOMEntityID, string sSessionID)
         {
-            return Run(sSessionID, "DeleteMOMSrv", false, () => Set("MOMSrv", iMOMEntityID, null));
+            return Run(sSessionID, false, () => (bool)Set("MOMSrv", iMOMEntityID, null));
         }
 
+        [WebMethod]
         public DataSet GetMOMSrvList(string sSessionID)
         {
-            return Run(sSessionID, "GetMOMSrvList", null, () => Select("MOMSrv", null));
+            return Run(sSessionID, null, () => Select("MOMSrv", null));
         }
 
+        [WebMethod]
         public int AppendClusteringSrv(string sServerName, string sAddress, bool bPrimarySrv, string sExtendInfos, string sDescription, int iMOMEntityID, string sSessionID)
         {
-            return Run(sSessionID, "AppendClusteringSrv", -1, () => (int)__oStore.Tables["ClusteringSrv"].Rows.Add(null, sServerName, sAddress, bPrimarySrv, sExtendInfos, sDescription, iMOMEntityID)[0]);
+            return Run(sSessionID, -1, () => (int)Set("ClusteringSrv", null, null, sServerName, sAddress, bPrimarySrv, sExtendInfos, sDescription, iMOMEntityID));
         }
 
+        [WebMethod]
         public bool ModifyClusteringSrv(int iServerID, string sServerName, string sNewAddress, bool bPrimarySrv, string sExtendInfos, string sDes, string sSessionID)
         {
-            return Run(sSessionID, "ModifyClusteringSrv", false, () => Set("ClusteringSrv", iServerID, new object[] { null, sServerName, sNewAddress, bPrimarySrv, sExtendInfos, sDes }));
+            return Run(sSessionID, false, () => (bool)Set("ClusteringSrv", iServerID, null, sServerName, sNewAddress, bPrimarySrv, sExtendInfos, sDes));
         }
 
+        [WebMethod]
         public bool DeleteClusteringSrv(int iServerID, string sSessionID)
         {
-            return Run(sSessionID, "DeleteClusteringSrv", false, () => Set("ClusteringSrv", iServerID, null));
+            return Run(sSessionID, false, () => (bool)Set("ClusteringSrv", iServerID, null));
         }
 
+        [WebMethod]
         public DataSet GetClusteringSrvList(int iMOMEntityID, string sSessionID)
         {
-            return Run(sSessionID, "GetClusteringSrvList", null, () => Select("ClusteringSrv", "MOMEntityID = " + iMOMEntityID));
+            return Run(sSessionID, null, () => Select("ClusteringSrv", "MOMEntityID = " + iMOMEntityID));
         }
 
-        /// <summary>
-        /// Applies the DiffGram of a list's changed DataSet: added rows get new keys from the store,
-        /// modified rows replace their fields, deleted rows go. Returns the count of changed rows.
-        /// </summary>
+        /// <summary>Applies the DiffGram of a list's changes in one go and counts the rows.</summary>
+        [WebMethod]
         public string UpdateChanges(string sXmlOperationData, string sSessionID)
         {
-            return Run(sSessionID, "UpdateChanges", null, () =>
+            return Run(sSessionID, null, () =>
             {
                 DataSet oChanges = __oStore.Clone();
                 oChanges.EnforceConstraints = false;
@@ -169,17 +176,9 @@ namespace SelsaRo.AIF.MOM.MOMServersManagement
                 {
                     foreach (DataRow oRow in oTable.Select(null, null, DataViewRowState.Added | DataViewRowState.ModifiedCurrent | DataViewRowState.Deleted))
                     {
+                        object oID = oRow.RowState == DataRowState.Added ? null : oRow[0, DataRowVersion.Original];
+                        Set(oTable.TableName, oID, oRow.RowState == DataRowState.Deleted ? null : oRow.ItemArray);
                         iCount++;
-                        if (oRow.RowState == DataRowState.Added)
-                        {
-                            object[] aValues = oRow.ItemArray;
-                            aValues[0] = null;
-                            __oStore.Tables[oTable.TableName].Rows.Add(aValues);
-                        }
-                        else
-                        {
-                            Set(oTable.TableName, oRow[0, DataRowVersion.Original], oRow.RowState == DataRowState.Deleted ? null : oRow.ItemArray);
-                        }
                     }
                 }
                 return iCount.ToString();

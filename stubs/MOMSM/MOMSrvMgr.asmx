@@ -1,0 +1,1 @@
+<%@ WebService Class="SelsaRo.AIF.MOM.MOMServersManagement.MOMServersManagement, MOMSM" %>
