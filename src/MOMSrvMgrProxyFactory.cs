@@ -23,7 +23,7 @@ namespace SelsaRo.AIF.MOM.MOMServersManagement.Proxy
                     return Opened(new Remotting.MOMServersManagement(sUrl));
                 case CommunicationType.SOAP:
                     string sUrl1 = "http://" + sServer + sSOAPEndPoint;
-                    return null;
+                    return Opened(new MOMSrvMgrLocalHelper(new SOAP.MOMServersManagement { Url = sUrl1 }));
                 case CommunicationType.InnerProcess:
                     // Runs the service in this process. It reuses the remoting wrapper's Open,
                     // Close and session handling, and only swaps where the service object comes
@@ -34,7 +34,6 @@ namespace SelsaRo.AIF.MOM.MOMServersManagement.Proxy
             }
         }
 
-        /// <summary>Logs the wrapper in, so that callers get a proxy ready for use.</summary>
         private static IMOMServersManagementForClient Opened(Remotting.MOMServersManagement oMOMSM)
         {
             oMOMSM.Open();
@@ -47,9 +46,10 @@ namespace SelsaRo.AIF.MOM.MOMServersManagement.Proxy
     internal class MOMSrvMgrLocalHelper : Remotting.MOMServersManagement
     {
         private IMOMServersManagement _internalObj;
-        public MOMSrvMgrLocalHelper()
+        /// <summary>oMOMMgr (the SOAP client) replaces the local service.</summary>
+        public MOMSrvMgrLocalHelper(IMOMServersManagement oMOMMgr = null)
         {
-            _internalObj = new SelsaRo.AIF.MOM.MOMServersManagement.MOMServersManagement();
+            _internalObj = oMOMMgr ?? new SelsaRo.AIF.MOM.MOMServersManagement.MOMServersManagement();
         }
 
         /// <summary>
