@@ -87,6 +87,7 @@ namespace SelsaRo.AIF.MOM.MOMServersManagement.Proxy.Remotting
             }
             catch{}
             
+            __oInternalObj = null;
             __isClosed = true;
 
         }
