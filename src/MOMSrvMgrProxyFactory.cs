@@ -22,8 +22,7 @@ namespace SelsaRo.AIF.MOM.MOMServersManagement.Proxy
                     string sUrl = "http://" + sServer + sRemottingEndPoint;
                     return Opened(new Remotting.MOMServersManagement(sUrl));
                 case CommunicationType.SOAP:
-                    string sUrl1 = "http://" + sServer + sSOAPEndPoint;
-                    return Opened(new MOMSrvMgrLocalHelper(new SOAP.MOMServersManagement { Url = sUrl1 }));
+                    return Opened(new MOMSrvMgrLocalHelper(new SOAP.MOMServersManagement { Url = "http://" + sServer + sSOAPEndPoint }));
                 case CommunicationType.InnerProcess:
                     // Runs the service in this process. It reuses the remoting wrapper's Open,
                     // Close and session handling, and only swaps where the service object comes
